@@ -117,7 +117,8 @@ namespace Water
 		// The used item while it is still owned, else the free first one.
 		private static T GetUsed<T>(Type type, T[] items) where T : CosmeticItem
 		{
-			var used = Array.Find(items, item => item.id == SecurePrefs.GetString(Key("cosmetic_used_", type, null)));
+			var id = SecurePrefs.GetString(Key("cosmetic_used_", type, null));
+			var used = Array.Find(items, item => item.id == id);
 			return used != null && HasItem(type, used.id) ? used : items[0];
 		}
 	}
