@@ -133,7 +133,7 @@ namespace Example
 
 		private static IEnumerable<MonoBehaviour> Shown()
 		{
-			return PlayerLoop.objects.Where(o => o.activeSelf).SelectMany(o => o.components).OfType<MonoBehaviour>().Where(b => b.GetType().Namespace == "Water");
+			return PlayerLoop.Live().Where(b => b.GetType().Namespace == "Water");
 		}
 
 		private static string Describe(object value)

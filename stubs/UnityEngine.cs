@@ -268,8 +268,8 @@ namespace UnityEngine
 			return component.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, Type.EmptyTypes)?.Invoke(component, null);
 		}
 
-		// A snapshot, since a callback can unload a scene mid-frame.
-		private static List<MonoBehaviour> Live()
+		// The behaviours of active objects; a snapshot, since a callback can unload a scene mid-frame.
+		public static List<MonoBehaviour> Live()
 		{
 			return objects.Where(o => o.activeSelf).SelectMany(o => o.components).OfType<MonoBehaviour>().ToList();
 		}
