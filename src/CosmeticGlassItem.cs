@@ -60,7 +60,7 @@ namespace Water
 			{
 				// Timer runs from this moment, so each Init restarts the countdown from the
 				// current remaining duration.
-				lastUpdatedDuration = DateTime.UtcNow.Ticks / 10000000;
+				lastUpdatedDuration = DateTime.UtcNow.Ticks / TimeSpan.TicksPerSecond;
 				
 				panelTimer.gameObject.SetActive(true);
 			}
@@ -108,7 +108,7 @@ namespace Water
 			{
 				// Remaining time is duration minus seconds since Init; 120 s left and 30 s passed
 				// shows 90.
-				var timer = System.Convert.ToInt64(duration - (DateTime.UtcNow.Ticks / 10000000 - lastUpdatedDuration));
+				var timer = Convert.ToInt64(duration - (DateTime.UtcNow.Ticks / TimeSpan.TicksPerSecond - lastUpdatedDuration));
 
 				if (timer > 0)
 				{

@@ -54,7 +54,7 @@ namespace Water
 			// Timed unlock: the start is stored in whole seconds (10,000,000 ticks each).
 			if (duration > 0)
 			{
-				lastUpdatedDuration = DateTime.UtcNow.Ticks / 10000000;
+				lastUpdatedDuration = DateTime.UtcNow.Ticks / TimeSpan.TicksPerSecond;
 				
 				panelTimer.gameObject.SetActive(true);
 			}
@@ -106,7 +106,7 @@ namespace Water
 			{
 				// Remaining seconds are the duration minus time since Init; 60 s with 15 s gone
 				// shows 45.
-				var timer = System.Convert.ToInt64(duration - (DateTime.UtcNow.Ticks / 10000000 - lastUpdatedDuration));
+				var timer = Convert.ToInt64(duration - (DateTime.UtcNow.Ticks / TimeSpan.TicksPerSecond - lastUpdatedDuration));
 
 				if (timer > 0)
 				{

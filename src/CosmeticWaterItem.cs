@@ -52,7 +52,7 @@ namespace Water
 			if (duration > 0)
 			{
 				// Start of the timed unlock in whole seconds; Update counts down from here.
-				lastUpdatedDuration = DateTime.UtcNow.Ticks / 10000000;
+				lastUpdatedDuration = DateTime.UtcNow.Ticks / TimeSpan.TicksPerSecond;
 				
 				panelTimer.gameObject.SetActive(true);
 			}
@@ -99,7 +99,7 @@ namespace Water
 			{
 				// Time left is the duration minus seconds since Init; 300 s with 100 gone shows
 				// 200.
-				var timer = System.Convert.ToInt64(duration - (DateTime.UtcNow.Ticks / 10000000 - lastUpdatedDuration));
+				var timer = Convert.ToInt64(duration - (DateTime.UtcNow.Ticks / TimeSpan.TicksPerSecond - lastUpdatedDuration));
 
 				if (timer > 0)
 				{
