@@ -62,7 +62,7 @@ namespace Water
 				// current remaining duration.
 				lastUpdatedDuration = DateTime.UtcNow.Ticks / TimeSpan.TicksPerSecond;
 				
-				panelTimer.gameObject.SetActive(true);
+				panelTimer.SetActive(true);
 			}
 		}
 
@@ -71,7 +71,7 @@ namespace Water
 			panelUnlocked.SetActive(state == CosmeticController.State.Unlocked);
 			panelLocked.SetActive(state == CosmeticController.State.Locked);
 			panelEquipped.SetActive(state == CosmeticController.State.Equipped);
-			imageEquipped.SetActive(panelEquipped.gameObject.activeSelf);
+			imageEquipped.SetActive(panelEquipped.activeSelf);
 		}
 
 		public void OnClick()
@@ -104,7 +104,7 @@ namespace Water
 
 		private void Update()
 		{
-			if (panelTimer.gameObject.activeSelf)
+			if (panelTimer.activeSelf)
 			{
 				// Remaining time is duration minus seconds since Init; 120 s left and 30 s passed
 				// shows 90.
@@ -118,7 +118,7 @@ namespace Water
 				{
 					// Hidden before Init so the cell only shows the timer again if time is still
 					// left.
-					panelTimer.gameObject.SetActive(false);
+					panelTimer.SetActive(false);
 					// Sends the signal first so every cell refreshes once the timed unlock is
 					// over.
 					onDurationEnded.Invoke();

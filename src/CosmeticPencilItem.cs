@@ -56,7 +56,7 @@ namespace Water
 			{
 				lastUpdatedDuration = DateTime.UtcNow.Ticks / TimeSpan.TicksPerSecond;
 				
-				panelTimer.gameObject.SetActive(true);
+				panelTimer.SetActive(true);
 			}
 		}
 
@@ -65,7 +65,7 @@ namespace Water
 			panelUnlocked.SetActive(state == CosmeticController.State.Unlocked);
 			panelLocked.SetActive(state == CosmeticController.State.Locked);
 			panelEquipped.SetActive(state == CosmeticController.State.Equipped);
-			imageEquipped.SetActive(panelEquipped.gameObject.activeSelf);
+			imageEquipped.SetActive(panelEquipped.activeSelf);
 		}
 
 		/// <summary>
@@ -102,7 +102,7 @@ namespace Water
 
 		private void Update()
 		{
-			if (panelTimer.gameObject.activeSelf)
+			if (panelTimer.activeSelf)
 			{
 				// Remaining seconds are the duration minus time since Init; 60 s with 15 s gone
 				// shows 45.
@@ -116,7 +116,7 @@ namespace Water
 				{
 					// Hidden before the signal so the countdown does not run again while the cells
 					// refresh.
-					panelTimer.gameObject.SetActive(false);
+					panelTimer.SetActive(false);
 					onDurationEnded.Invoke();
 					Init(id);
 				}

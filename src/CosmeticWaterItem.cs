@@ -54,7 +54,7 @@ namespace Water
 				// Start of the timed unlock in whole seconds; Update counts down from here.
 				lastUpdatedDuration = DateTime.UtcNow.Ticks / TimeSpan.TicksPerSecond;
 				
-				panelTimer.gameObject.SetActive(true);
+				panelTimer.SetActive(true);
 			}
 		}
 
@@ -95,7 +95,7 @@ namespace Water
 
 		private void Update()
 		{
-			if (panelTimer.gameObject.activeSelf)
+			if (panelTimer.activeSelf)
 			{
 				// Time left is the duration minus seconds since Init; 300 s with 100 gone shows
 				// 200.
@@ -109,7 +109,7 @@ namespace Water
 				{
 					// Timer ends: the panel is hidden and every cell refreshes before this one
 					// reads its state again.
-					panelTimer.gameObject.SetActive(false);
+					panelTimer.SetActive(false);
 					onDurationEnded.Invoke();
 					Init(id);
 				}

@@ -85,11 +85,6 @@ namespace UnityEngine
 		/// </summary>
 		public string scene { get; internal set; } = SceneManager.loading;
 
-		public GameObject gameObject
-		{
-			get { return this; }
-		}
-
 		public Transform transform
 		{
 			get { return (Transform)components[0]; }
